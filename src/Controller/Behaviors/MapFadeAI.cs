@@ -4,9 +4,7 @@ using VELRALIX.TrailerParkKingEp2.Controller;
 using VELRALIX.TrailerParkKingEp2.Controller.Behaviors;
 using VELRALIX.TrailerParkKingEp2.Controller.Services;
 using VELRALIX.TrailerParkKingEp2.Controller.States;
-using VELRALIX.TrailerParkKingEp2.Effect;
 using VELRALIX.TrailerParkKingEp2.Enumerations;
-using VELRALIX.TrailerParkKingEp2.Input;
 using VELRALIX.TrailerParkKingEp2.Model.Domain;
 using VELRALIX.TrailerParkKingEp2.Model.Services;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using VELRALIX.TrailerParkKingEp2;
 using VELRALIX.TrailerParkKingEp2.Controller;
 using VELRALIX.TrailerParkKingEp2.Controller.Behaviors;
-using VELRALIX.TrailerParkKingEp2.Controller.Actions;
 using VELRALIX.TrailerParkKingEp2.Controller.Services;
 
 namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors

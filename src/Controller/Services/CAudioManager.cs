@@ -130,7 +130,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
        /// Fire-and-forget on channel 2. PlayOneShot sounds overlap and cannot be stopped by
        /// StopSound, pause or resume, which all act on channel 1.
        /// </summary>
-       public void PlaySound(string sName, float fVolume)
+       public void PlaySound(string sName, float fVolume = 1.0f)
 		{
          bool bFoundClip = false;
          foreach (AudioClip pAudioClip in m_pSoundAudioClipArray) {
@@ -216,7 +216,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
       /// Channel 1 holds a single instance, so a new call replaces whatever was playing there,
       /// looping or not.
       /// </summary>
-      public void PlaySoundInstance(string sName, float fVolume, bool bLoop)
+      public void PlaySoundInstance(string sName, float fVolume = 1.0f, bool bLoop = false)
       {
          bool bFoundClip = false;
          foreach (AudioClip pAudioClip in m_pSoundAudioClipArray) {

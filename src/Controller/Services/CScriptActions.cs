@@ -1641,7 +1641,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
 		/// Call once per frame. It runs the first incomplete command. When all are complete and 300
 		/// ms have passed, it stops execution and rewinds the list by clearing every Complete flag.
 		/// </summary>
-		public void Update(List<CCommand> pCCommandList, LocationScreenAI pLocationScreenAI){
+		public void Update(List<CCommand> pCCommandList, LocationScreenAI pLocationScreenAI = null){
 			
 			// Declare
 			CCommand pCCommandCurrent = null;

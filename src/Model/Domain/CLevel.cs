@@ -1,18 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using VELRALIX.TrailerParkKingEp2.SmartFoxServer;
 using VELRALIX.TrailerParkKingEp2.Enumerations;
-using VELRALIX.TrailerParkKingEp2.AI;
-using VELRALIX.TrailerParkKingEp2.Interface;
-using VELRALIX.TrailerParkKingEp2.Interface.Elements;
-using VELRALIX.TrailerParkKingEp2.Interface.Screens;
-using VELRALIX.TrailerParkKingEp2.Manager;
 using VELRALIX.TrailerParkKingEp2.Model;
-using VELRALIX.TrailerParkKingEp2.Model.World;
 using VELRALIX.TrailerParkKingEp2.Model.Commands;
 using VELRALIX.TrailerParkKingEp2.Model.Services;
-using VELRALIX.TrailerParkKingEp2.Persistence.Data;
 using UnityEngine;
 
 namespace VELRALIX.TrailerParkKingEp2.Model.Domain

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VELRALIX.TrailerParkKingEp2.Model.Commands;
-using VELRALIX.TrailerParkKingEp2.Model.World;
 
 namespace VELRALIX.TrailerParkKingEp2.Model.Domain
 {

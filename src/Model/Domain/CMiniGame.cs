@@ -1,6 +1,4 @@
 using VELRALIX.TrailerParkKingEp2.Enumerations;
-using VELRALIX.TrailerParkKingEp2.Language;
-using VELRALIX.TrailerParkKingEp2.Manager;
 using VELRALIX.TrailerParkKingEp2.Model.Services;
 
 namespace VELRALIX.TrailerParkKingEp2.Model.Domain
