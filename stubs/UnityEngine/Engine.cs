@@ -36,10 +36,11 @@ namespace UnityEngine
 
 		internal static void Print(string sLine) { Out.WriteLine(sLine); }
 
-		/// <summary>Destroys every object and starts over: builds the first scene and wakes it.</summary>
+		/// <summary>Starts over as a new process would: drops every object without a message, then
+		/// builds the first scene and wakes it.</summary>
 		public static void Start(string sFirstScene)
 		{
-			foreach (GameObject pGameObject in s_pObjects.ToList()) DestroyNow(pGameObject);
+			foreach (GameObject pGameObject in s_pObjects) pGameObject.m_bDestroyed = true;
 			s_pObjects.Clear();
 			s_pDestroyQueue.Clear();
 			s_pCoroutines.Clear();
@@ -53,6 +54,26 @@ namespace UnityEngine
 			Resources.ClearCache();
 			tk2dCamera.Instance = null;
 			BuildScene(sFirstScene);
+		}
+
+		/// <summary>The printed screen: each drawn object on screen, front first, with its sprite
+		/// name or text, its screen rectangle and its colour when not white.</summary>
+		public static List<string> Screen()
+		{
+			Camera pCamera = Camera.main;
+			Vector3 vecCamera = pCamera == null ? Vector3.zero : pCamera.transform.position;
+			List<string> sLines = new List<string> { "Screen (camera at " + (int)vecCamera.x + "," + (int)vecCamera.y + "):" };
+			var pDrawn = AllObjects().Where(g => g.activeInHierarchy)
+				.Select(g => g.GetComponent<Renderer>()).Where(r => r != null && r.enabled && r.Drawable != null)
+				.Select(r => (r, b: r.bounds)).Where(p => p.b.max.x >= vecCamera.x && p.b.min.x <= vecCamera.x + 1280 && p.b.max.y >= vecCamera.y && p.b.min.y <= vecCamera.y + 720)
+				.OrderBy(p => p.b.center.z).ToList();
+			foreach ((Renderer pRenderer, Bounds pBounds) in pDrawn)
+			{
+				Color pColor = pRenderer.Drawable.DrawColor;
+				sLines.Add("  " + pRenderer.name + "  " + pRenderer.Drawable.Describe() + "  at " + Math.Round(pBounds.min.x - vecCamera.x) + "," + Math.Round(pBounds.min.y - vecCamera.y)
+					+ " size " + Math.Round(pBounds.size.x) + "x" + Math.Round(pBounds.size.y) + (pColor == Color.white ? "" : "  " + pColor));
+			}
+			return sLines;
 		}
 
 		internal static void Register(GameObject pGameObject) { s_pObjects.Add(pGameObject); }
