@@ -152,6 +152,13 @@ namespace Host
 		{
 			GameObject pCamera = Camera();
 			MapScreen();
+			// Before LocationScreen, so that GameObject.Find("BackButton") gets the purchase
+			// screen's own while both are open.
+			PurchaseScreen();
+			LocationScreen();
+			SuspectScreen();
+			TicTacToeScreen();
+			ShootingRangeScreen();
 
 			GameObject pInterface = Node("MapInterfaceScreen", pCamera.transform, 0, 0, 9);
 			pInterface.AddComponent<MapInterfaceScreenAI>();
@@ -162,6 +169,128 @@ namespace Host
 			Sprite("PausePanel", pPause.transform, 0, 0, 1, "Gui", "DialogBox");
 			With<ResumeGameButtonAI>(Text("ResumeGameButton", pPause.transform, 0, 40, 0, "RESUME", true));
 			With<QuitGameButtonAI>(Text("QuitGameButton", pPause.transform, 0, -40, 0, "QUIT", true));
+		}
+
+		private static T Prefab<T>(T pComponent) where T : Component
+		{
+			Engine.MakePrefab(pComponent.gameObject);
+			return pComponent;
+		}
+
+		private static void Hide(Component pComponent) { pComponent.renderer.enabled = false; }
+
+		/// <summary>The place's screen, centred on world (640, 360), with its inspector prefabs.</summary>
+		private static void LocationScreen()
+		{
+			GameObject pScreen = Node("LocationScreen", null, 640, 360);
+			LocationScreenAI pAI = pScreen.AddComponent<LocationScreenAI>();
+			Transform t = pScreen.transform;
+
+			Node("Background", t, 0, 0, 5).AddComponent<tk2dSpriteFromTexture>();
+			With<LocationFadeAI>(Sprite("LocationFade", t, 0, 0, -8, "Gui", "LocationFade"));
+			Sprite("MousePointer", t, 0, 0, -7, "Gui", "MousePointer");
+			Hide(Sprite("MouseItem", t, 0, 0, -6.5f, "Items", "Wrench"));
+			With<BackButtonAI>(Sprite("BackButton", t, -580, 300, -3, "Gui", "BackButton", true, "BackButton"));
+			With<SheepAI>(Sprite("Sheep", t, 0, 0, -1, "Exterior", "Avatar-BigSheepRight01"));
+			Text("MouseCoordinates", t, -500, -340, -3, "");
+			Text("LocationMessage", t, 0, 250, -3, "");
+			tk2dSprite pDialog = Sprite("DialogBox", t, 0, -200, -2, "Gui", "DialogBox");
+			Text("DialogLabel", pDialog.transform, -480, 120, -0.5f, "").anchor = tk2dBaseSprite.Anchor.UpperLeft;
+			Sprite("InventoryButton", t, 580, 300, -3, "Gui", "InventoryButton", true, "InventoryButton");
+			Sprite("CancelButton", t, 480, 300, -3, "Gui", "CancelButton", true, "CancelButton");
+			Sprite("CloseButton", t, 460, -80, -3, "Gui", "CloseButton", true, "CloseButton");
+			Hide(Sprite("InventoryPanel", t, 0, 150, -4, "Gui", "InventoryPanel"));
+			Hide(Sprite("ItemUseHighlight", t, -350, 150, -4.5f, "Gui", "ItemHighlight"));
+			for (int i = 1; i <= 8; i++)
+			{
+				Hide(Sprite("ItemCombineHighlight" + i, t, -450 + 100 * i, 150, -4.4f, "Gui", "ItemHighlight"));
+				Hide(Sprite("Item" + i, t, -450 + 100 * i, 150, -4.6f, "Items", "Wrench"));
+			}
+
+			pAI.m_ptk2dSpriteCollectionData = new[] { "Rednecks", "Furniture", "Items", "Girls", "Exterior" }.Select(Collection).ToArray();
+			tk2dSprite pActor = Prefab(Sprite("Actor", null, 0, 0, 0, "Rednecks", "Buddy"));
+			pActor.gameObject.AddComponent<ActorAI>();
+			pAI.m_pActorPrefab = pActor;
+			pAI.m_pLargeExplosionPrefeb = Prefab(Node("LargeExplosion", null, 0, 0).transform).gameObject;
+			Node("Flames", pAI.m_pLargeExplosionPrefeb.transform, 0, 0).AddComponent<ParticleEmitter>();
+			pAI.m_pHandExplosionPrefeb = Prefab(Node("HandExplosion", null, 0, 0).transform).gameObject;
+			Node("Sparks", pAI.m_pHandExplosionPrefeb.transform, 0, 0).AddComponent<ParticleEmitter>();
+
+			GameObject pMessage = Node("Message", null, 0, 0);
+			pMessage.tag = "Message";
+			for (int i = 1; i <= 3; i++)
+			{
+				Hide(Text("MessageStyle" + i, pMessage.transform, 0, 0, 0, "", false, "Style" + i));
+			}
+			pAI.m_pMessagePrefab = Prefab(pMessage.transform).gameObject;
+
+			tk2dSprite pSlot = Sprite("InventorySlot", null, 0, 0, -4, "Gui", "InventorySlot", true, "InventorySlot");
+			With<InventoryItemAI>(Sprite("InventoryItem", pSlot.transform, 0, 0, -0.1f, "Items", "Wrench", false, "InventoryItem"));
+			pAI.m_pInventorySlotPrefrab = Prefab(pSlot).gameObject;
+
+			GameObject pButton = Node("TextButton", null, 0, 0);
+			pButton.tag = "TextButton";
+			pButton.AddComponent<TextButtonAI>();
+			Sprite("ButtonImage", pButton.transform, 0, 0, 0, "Gui", "Button", true, "ButtonImage");
+			Text("ButtonText", pButton.transform, 0, 0, -0.1f, "", false, "ButtonText");
+			pAI.m_pTextButton = Prefab(pButton.transform).gameObject;
+		}
+
+		private static void SuspectScreen()
+		{
+			GameObject pScreen = Node("Suspect Screen", null, 640, 360, -8);
+			pScreen.AddComponent<SuspectScreenAI>();
+			Sprite("SuspectPanel", pScreen.transform, 0, 0, 0.5f, "Gui", "LocationFade").color = new Color(0.2f, 0.2f, 0.2f, 1);
+			for (int i = 0; i < 10; i++)
+			{
+				float x = -440 + 220 * (i % 5), y = i < 5 ? 120 : -120;
+				Sprite("Suspect" + (i + 1), pScreen.transform, x, y, 0, "Gui", "Suspect");
+				Sprite("Head-Cross." + (i + 1), pScreen.transform, x, y, -0.1f, "Gui", "Head-Cross");
+			}
+		}
+
+		private static void PurchaseScreen()
+		{
+			GameObject pScreen = Node("PurchaseScreen", null, 640, 360, -9);
+			pScreen.AddComponent<PurchaseScreenAI>();
+			Sprite("PurchasePanel", pScreen.transform, 0, 0, 0.5f, "Gui", "LocationFade").color = new Color(0.2f, 0.2f, 0.2f, 1);
+			Text("PurchaseText", pScreen.transform, 0, 150, 0, "GET THE FULL GAME");
+			Sprite("PurchaseButton", pScreen.transform, 0, 0, 0, "Gui", "PurchaseButton", true);
+			Sprite("BackButton", pScreen.transform, -580, -300, 0, "Gui", "BackButton", true);
+		}
+
+		private static void TicTacToeScreen()
+		{
+			GameObject pScreen = Node("TicTacToeScreen", null, 640, 360, -9);
+			pScreen.AddComponent<TicTacToeScreenAI>();
+			Sprite("Board", pScreen.transform, 0, 0, 0.5f, "Gui", "RangeBackground");
+			Text("KingsScore", pScreen.transform, -450, 300, 0, "0");
+			Text("TrucksScore", pScreen.transform, 450, 300, 0, "0");
+			Hide(Text("GameOver", pScreen.transform, 0, 300, -0.2f, "GAME OVER"));
+			for (int i = 0; i < 9; i++)
+			{
+				Sprite("Position0" + (i + 1), pScreen.transform, -160 + 160 * (i % 3), 160 - 160 * (i / 3), 0, "Gui", "Empty.Square", true);
+			}
+		}
+
+		private static void ShootingRangeScreen()
+		{
+			GameObject pScreen = Node("ShootingRangeScreen", null, 640, 360, -9);
+			ShootingRangeScreenAI pAI = pScreen.AddComponent<ShootingRangeScreenAI>();
+			Sprite("RangeBackground", pScreen.transform, 0, 0, 0.5f, "Gui", "RangeBackground");
+			Text("Score", pScreen.transform, -450, 320, 0, "0");
+			Text("TimeRemaining", pScreen.transform, 450, 320, 0, "60");
+			Hide(Text("GameOver", pScreen.transform, 0, 0, -0.2f, "GAME OVER"));
+
+			GameObject pRobot = Node("Robot", null, 0, 0);
+			pRobot.AddComponent<tk2dSprite>().SetSprite(Collection("Exterior"), Collection("Exterior").GetSpriteIdByName("Robot", -1));
+			pRobot.AddComponent<RobotAI>();
+			tk2dSprite pBeer = Sprite("BeerBottle", pRobot.transform, 0, 70, -0.1f, "Items", "Beer.Bottle");
+			pBeer.gameObject.AddComponent<ParticleEmitter>();
+			pAI.m_pRobotPrefab = Prefab(pRobot.transform).gameObject;
+			pAI.m_pBulletPrefab = Prefab(Sprite("Bullet", null, 0, 0, 0, "Gui", "Bullet"));
+			pAI.m_pBulletPrefab.gameObject.AddComponent<BulletAI>();
+			pAI.m_BeerPrefab = Prefab(Sprite("Beer", null, 0, 0, 0, "Items", "Beer.Bottle"));
 		}
 
 		/// <summary>The map, at world (640, 0) so that the avatar stays in the screen's middle as the

@@ -103,6 +103,7 @@ namespace UnityEngine
 	internal interface IDrawable
 	{
 		Vector3 LocalSize { get; }
+		Vector3 LocalOffset { get; }
 		string Describe();
 		Color DrawColor { get; }
 	}
@@ -133,7 +134,8 @@ namespace UnityEngine
 				IDrawable pDrawable = Drawable;
 				Vector3 vecSize = pDrawable == null ? Vector3.zero : Vector3.Scale(pDrawable.LocalSize, transform.lossyScale);
 				vecSize = new Vector3(Math.Abs(vecSize.x), Math.Abs(vecSize.y), Math.Abs(vecSize.z));
-				return new Bounds(transform.position, vecSize);
+				Vector3 vecOffset = pDrawable == null ? Vector3.zero : Vector3.Scale(pDrawable.LocalOffset, transform.lossyScale);
+				return new Bounds(transform.position + vecOffset, vecSize);
 			}
 		}
 	}

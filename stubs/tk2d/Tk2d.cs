@@ -76,6 +76,7 @@ public class tk2dBaseSprite : MonoBehaviour, IDrawable
 	}
 
 	Vector3 IDrawable.LocalSize { get { return LocalSize(); } }
+	Vector3 IDrawable.LocalOffset { get { return Vector3.zero; } }
 	Color IDrawable.DrawColor { get { return color; } }
 	string IDrawable.Describe() { return Definition == null ? "(no sprite)" : Definition.name; }
 
@@ -112,13 +113,15 @@ public class tk2dSpriteFromTexture : tk2dBaseSprite, IDrawable
 	string IDrawable.Describe() { return texture == null ? "(no texture)" : texture.name; }
 }
 
-/// <summary>Text whose box grows with its text: 16 wide a character, 24 high a line.</summary>
+/// <summary>Text whose box grows with its text: 16 wide a character, 24 high a line, placed by
+/// its anchor.</summary>
 [RequireComponent(typeof(Renderer))]
 public class tk2dTextMesh : MonoBehaviour, IDrawable
 {
 	public string text = "";
 	public Color color = Color.white;
 	public Vector3 scale = Vector3.one;
+	public tk2dBaseSprite.Anchor anchor = tk2dBaseSprite.Anchor.MiddleCenter;
 
 	public void Commit() { }
 
@@ -128,6 +131,16 @@ public class tk2dTextMesh : MonoBehaviour, IDrawable
 		{
 			string[] sLines = (text ?? "").Split('\n');
 			return Vector3.Scale(new Vector3(16 * sLines.Max(l => l.Length), 24 * sLines.Length, 0), scale);
+		}
+	}
+
+	Vector3 IDrawable.LocalOffset
+	{
+		get
+		{
+			Vector3 vecSize = ((IDrawable)this).LocalSize;
+			int iAnchor = (int)anchor;
+			return new Vector3((1 - iAnchor % 3) * vecSize.x / 2, (1 - iAnchor / 3) * vecSize.y / 2, 0);
 		}
 	}
 

@@ -317,6 +317,24 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 			CLevel pCLevel = CServiceLocator.GetLevel();
 			CPlayer pCPlayer = pCLevel.GetPlayer();
 			CLocation pCOriginalLocation = CServiceLocator.GetLevel().GetPlayer().Location;
+
+			// A held arrow moves the avatar as a swipe does; while it walks, the opposite arrow
+			// turns it back.
+			if (pCOriginalLocation == null)
+			{
+				if (pCPlayer.DestinationLocation != null)
+				{
+					ChangeDirection();
+				}
+			}
+			else if (IsAvatarMoveable())
+			{
+				pCNewLocation = SelectTargetLocation();
+				if (pCNewLocation != pCOriginalLocation)
+				{
+					pCPlayer.SetPlayersDestination(pCNewLocation);
+				}
+			}
 		}
 
 
