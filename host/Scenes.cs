@@ -196,8 +196,8 @@ namespace Host
 			Text("LocationMessage", t, 0, 250, -3, "");
 			tk2dSprite pDialog = Sprite("DialogBox", t, 0, -200, -2, "Gui", "DialogBox");
 			Text("DialogLabel", pDialog.transform, -480, 120, -0.5f, "").anchor = tk2dBaseSprite.Anchor.UpperLeft;
-			Sprite("InventoryButton", t, 580, 300, -3, "Gui", "InventoryButton", true, "InventoryButton");
-			Sprite("CancelButton", t, 480, 300, -3, "Gui", "CancelButton", true, "CancelButton");
+			Sprite("InventoryButton", t, -580, -300, -3, "Gui", "InventoryButton", true, "InventoryButton");
+			Sprite("CancelButton", t, -480, -300, -3, "Gui", "CancelButton", true, "CancelButton");
 			Sprite("CloseButton", t, 460, -80, -3, "Gui", "CloseButton", true, "CloseButton");
 			Hide(Sprite("InventoryPanel", t, 0, 150, -4, "Gui", "InventoryPanel"));
 			Hide(Sprite("ItemUseHighlight", t, -350, 150, -4.5f, "Gui", "ItemHighlight"));

@@ -26,6 +26,13 @@ namespace Game.Tests
 			return pPlayer;
 		}
 
+		/// <summary>Runs frames until the condition holds; false if it never does within the limit.</summary>
+		public static bool Until(Player pPlayer, System.Func<bool> pCondition, int iLimit = 120)
+		{
+			for (int i = 0; i < iLimit && !pCondition(); i++) pPlayer.Wait(1);
+			return pCondition();
+		}
+
 		public static T Find<T>(string sName) where T : Component
 		{
 			return GameObject.Find(sName).GetComponent<T>();

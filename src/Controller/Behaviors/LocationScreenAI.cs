@@ -1677,6 +1677,9 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
                         m_pBackButton.renderer.enabled = true;
                         m_pBackButton.collider.enabled = true;
                     }
+                    // The inventory button comes back with it; starting a conversation hides both.
+                    m_pInventoryButton.renderer.enabled = true;
+                    m_pInventoryButton.collider.enabled = true;
                     // The cursor turns yellow while it hovers over something clickable on the
                     // stage.
                     if (m_pCStage.OnHover(m_vecMousePosition))

@@ -203,9 +203,10 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
 							throw new Exception("Error: Unknown Mini-Game");
 						}
 						break;
-					// Never marked complete here, so the script stops on this command from then
-					// on.
+					// Param1 is kept whole, commas and all, as the level's map message.
 					case ActionType.SetMapMessage:
+						pCLevel.SetMapMessage(new StringBuilder(aszStringArray[0]));
+						pCCommand.SetComplete(true);
 						break;
 					case ActionType.ClearMapMessage:
 						pCLevel.ClearMapMessage();
@@ -1078,12 +1079,14 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
 						pCCommand.SetComplete(true);
 						break;
 						
-					// PlayMusic, StopMusic and OnMiniGameResult never complete, so the script
-					// pauses on them for good.
 					case ActionType.PlayMusic: // string, int
+						CGameManager.GetAudioManager().PlayMusic(aszStringArray[0]);
+						pCCommand.SetComplete(true);
 						break;
 						
 					case ActionType.StopMusic: // bool
+						CGameManager.GetAudioManager().StopMusic();
+						pCCommand.SetComplete(true);
 						break;
 
 					case ActionType.IgniteExplosion:  // Params - NONE
@@ -1285,8 +1288,10 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
 						pCCommand.SetComplete(true);
 						break;
 						
-					case ActionType.OnMiniGameResult:
+					case ActionType.OnMiniGameResult: // int, int (Success NextLine OID, Failure NextLine OID)
 						
+						pLocationScreenAI.GetActiveConversation().GetCurrentLine().NextLineOID = int.Parse(aszStringArray[CServiceLocator.GetMiniGame().IsSuccess ? 0 : 1]);
+						pCCommand.SetComplete(true);
 						break;
 						
 					case ActionType.ClearInventory:
