@@ -1242,6 +1242,17 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
                     }
                 }
             }
+            //
+            // ...the Inventory button opens the inventory screen over this one, as the inventory
+            // button does the slots; WaitingForInventoryScreen then takes its selected item...
+            if (m_pStageStateEnum == StageStateEnum.WaitingForMouseInput
+                && Controller.Services.CGameManager.GetInputManager().IsNewButton("Inventory")
+                && m_pCLevel.ItemList.Count > 0)
+            {
+                m_pCLevel.IsInventoryOpen = true;
+                m_pStageStateEnum = StageStateEnum.WaitingForInventoryScreen;
+                Controller.Services.CGameManager.GetStateManager().AddState(typeof(Controller.States.CInventoryState));
+            }
         }
         /// <summary>
         /// Processes the answer.

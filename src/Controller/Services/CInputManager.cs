@@ -27,6 +27,15 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
             m_bLastInputState.Add("Inventory", true);
             m_bCurrentInputState.Add("Inventory", Input.GetButton("Inventory"));
 
+            m_bLastInputState.Add("Combine", true);
+            m_bCurrentInputState.Add("Combine", Input.GetButton("Combine"));
+
+            m_bLastInputState.Add("View", true);
+            m_bCurrentInputState.Add("View", Input.GetButton("View"));
+
+            m_bLastInputState.Add("Use", true);
+            m_bCurrentInputState.Add("Use", Input.GetButton("Use"));
+
   			// AvatarTap is never refreshed in Update, so IsNewButton("AvatarTap") stays false. Use
   			// WasAvatarTapped instead.
   			m_bLastInputState.Add("AvatarTap", true);
@@ -111,6 +120,15 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
 
             m_bLastInputState["Inventory"] = m_bCurrentInputState["Inventory"];
             m_bCurrentInputState["Inventory"] = Input.GetButton("Inventory");
+
+            m_bLastInputState["Combine"] = m_bCurrentInputState["Combine"];
+            m_bCurrentInputState["Combine"] = Input.GetButton("Combine");
+
+            m_bLastInputState["View"] = m_bCurrentInputState["View"];
+            m_bCurrentInputState["View"] = Input.GetButton("View");
+
+            m_bLastInputState["Use"] = m_bCurrentInputState["Use"];
+            m_bCurrentInputState["Use"] = Input.GetButton("Use");
 
    	}		
 	}

@@ -1399,6 +1399,10 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
 						break;
 						
 					case ActionType.ShowSuspectList:
+						// The suspect screen takes the location screen's place until a tap closes it.
+						pCLevel.InMenu = true;
+						CGameManager.GetRegistryManager().Find("LocationScreen").SetActive(false);
+						CGameManager.GetRegistryManager().Find("Suspect Screen").SetActive(true);
 						pCCommand.SetComplete(true);
 						break;
 						
@@ -1455,7 +1459,9 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
 						
 					case ActionType.WaitForSuspectList:
 
-						pCCommand.SetComplete(true);
+						if(!CGameManager.GetRegistryManager().Find("Suspect Screen").activeSelf){
+							pCCommand.SetComplete(true);
+						}
 						break;
 						
 					case ActionType.MoveSheepToTargetPosition:

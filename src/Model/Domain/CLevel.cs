@@ -65,7 +65,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain
 
 			CBigHead pPlayerBighead = new CBigHead();
 			pPlayerBighead.Reset();
-			m_pCBigHeadList.Add( new CBigHead() );
+			m_pCBigHeadList.Add( pPlayerBighead );
 			CBigHead pActorBighead = new CBigHead();
 			pActorBighead.Reset();
 			m_pCBigHeadList.Add( pActorBighead );
