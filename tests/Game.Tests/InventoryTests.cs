@@ -17,13 +17,7 @@ namespace Game.Tests
 		/// <summary>In the trailer, past the entry conversation, with the inventory screen open.</summary>
 		private static Player OpenInventory()
 		{
-			Player pPlayer = LocationTests.Enter();
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
-			pPlayer.Tap(880, 205);
-			pPlayer.Wait(60);
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
+			Player pPlayer = LocationTests.Ready();
 			pPlayer.Button("Inventory");
 			pPlayer.Wait(2);
 			Assert.IsType<CInventoryState>(CGameManager.GetStateManager().GetStateManager());
@@ -113,15 +107,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheSuspectScreenShowsAClearedSuspectAndClosesOnATap()
 		{
-			Player pPlayer = MapTests.PlayAct(2);
-			pPlayer.Key(KeyCode.RightArrow, 100);
-			pPlayer.Tap(640, 273);
-			pPlayer.Wait(80);
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
-			pPlayer.Tap(640, 340);
-			pPlayer.Wait(5);
-			pPlayer.Tap(400, 205);
+			Player pPlayer = LocationTests.AskClerk(400);
 			Assert.True(TestGame.Until(pPlayer, () => LocationTests.State() == StageStateEnum.WaitingForAnswerInput));
 			Assert.Equal(SuspectStateEnum.Cleared, Level.GetPlayer().GetSuspectState(1));
 			pPlayer.Tap(NextX, NextY);

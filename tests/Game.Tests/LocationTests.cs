@@ -30,6 +30,38 @@ namespace Game.Tests
 			return pPlayer;
 		}
 
+		/// <summary>Entered, and the entry conversation played to its end (in the trailer, with
+		/// the answer "Get going"): free to tap.</summary>
+		public static Player Ready(string sSwipe = null)
+		{
+			Player pPlayer = Enter(sSwipe);
+			pPlayer.Tap(NextX, NextY);
+			pPlayer.Wait(40);
+			if (sSwipe == null)
+			{
+				pPlayer.Tap(880, 205);
+				pPlayer.Wait(60);
+				pPlayer.Tap(NextX, NextY);
+				pPlayer.Wait(40);
+			}
+			return pPlayer;
+		}
+
+		/// <summary>Act 2, in the shop, the clerk asked about the topic button at TX,TY.</summary>
+		public static Player AskClerk(float tx)
+		{
+			Player pPlayer = MapTests.PlayAct(2);
+			pPlayer.Key(KeyCode.RightArrow, 100);
+			pPlayer.Tap(640, 273);
+			pPlayer.Wait(80);
+			pPlayer.Tap(NextX, NextY);
+			pPlayer.Wait(40);
+			pPlayer.Tap(640, 340);
+			pPlayer.Wait(5);
+			pPlayer.Tap(tx, 205);
+			return pPlayer;
+		}
+
 		public static StageStateEnum State()
 		{
 			LocationScreenAI pAI = TestGame.Find<LocationScreenAI>("LocationScreen");
@@ -81,9 +113,7 @@ namespace Game.Tests
 		[Fact]
 		public void PersonsTopicsAThingsConversationAndTheCursor()
 		{
-			Player pPlayer = Enter("swipe 600 300 300 300");
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
+			Player pPlayer = Ready("swipe 600 300 300 300");
 			Input.Feed(new Vector2(400, 340), false, null, null, null);
 			Engine.Frame();
 			Engine.Frame();
@@ -107,9 +137,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnItemFromTheInventoryUsedOnAnActor()
 		{
-			Player pPlayer = Enter("swipe 600 300 300 300");
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
+			Player pPlayer = Ready("swipe 600 300 300 300");
 			pPlayer.Tap(700, 160);
 			pPlayer.Wait(60);
 			pPlayer.Tap(NextX, NextY);
@@ -157,13 +185,7 @@ namespace Game.Tests
 		[Fact]
 		public void BackRunsTheExitCommandsAndLeaves()
 		{
-			Player pPlayer = Enter();
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
-			pPlayer.Tap(880, 205);
-			pPlayer.Wait(60);
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
+			Player pPlayer = Ready();
 			int iDoors = TestGame.Log.ToString().Split("'Door.Opens.And.Shuts'").Length;
 			pPlayer.Tap(60, 660);
 			pPlayer.Wait(5);
@@ -190,13 +212,7 @@ namespace Game.Tests
 		[Fact]
 		public void StoryViewsOnTheLocationScreen()
 		{
-			Player pPlayer = Enter();
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
-			pPlayer.Tap(880, 205);
-			pPlayer.Wait(60);
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
+			Player pPlayer = Ready();
 			pPlayer.Tap(900, 220);
 			pPlayer.Wait(3);
 			Assert.Contains("Particles: Sparks emits at (900.0, 220.0, 4.0)", TestGame.Log.ToString());
@@ -231,15 +247,7 @@ namespace Game.Tests
 		[Fact]
 		public void LoadCreditsShowsTheCredits()
 		{
-			Player pPlayer = MapTests.PlayAct(2);
-			pPlayer.Key(KeyCode.RightArrow, 100);
-			pPlayer.Tap(640, 273);
-			pPlayer.Wait(80);
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
-			pPlayer.Tap(640, 340);
-			pPlayer.Wait(3);
-			pPlayer.Tap(880, 205);
+			Player pPlayer = AskClerk(880);
 			Assert.True(TestGame.Until(pPlayer, () => TestGame.Text("DialogLabel") == "CLERK: That is all for today. Roll the credits!"));
 			Assert.False(CGameManager.GetAudioManager().m_pAudioSource1.isPlaying || CGameManager.GetAudioManager().m_pAudioSource2.isPlaying);
 			pPlayer.Tap(NextX, NextY);

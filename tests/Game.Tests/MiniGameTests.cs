@@ -20,16 +20,7 @@ namespace Game.Tests
 		/// about the topic button at TX,TY, and that line's mini-game opened.</summary>
 		private static Player OpenFromTopic(string sSwipe, float x, float y, float tx, float ty)
 		{
-			Player pPlayer = LocationTests.Enter(sSwipe);
-			pPlayer.Tap(NextX, NextY);
-			pPlayer.Wait(40);
-			if (sSwipe == null)
-			{
-				pPlayer.Tap(880, 205);
-				pPlayer.Wait(60);
-				pPlayer.Tap(NextX, NextY);
-				pPlayer.Wait(40);
-			}
+			Player pPlayer = LocationTests.Ready(sSwipe);
 			pPlayer.Tap(x, y);
 			pPlayer.Wait(5);
 			pPlayer.Tap(tx, ty);
