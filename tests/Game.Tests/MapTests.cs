@@ -143,6 +143,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BallTruckSheepAndBigHeadsFollowTheModel()
+		{
+			Player pPlayer = PlayAct(1);
+			Assert.False(TestGame.Drawn("Truck") || TestGame.Drawn("TruckAvatar") || TestGame.Drawn("BigHead1") || TestGame.Drawn("UnmountedSheep"));
+			CLevel pCLevel = CServiceLocator.GetLevel();
+			pCLevel.GetPlayer().IsTruckVisible = true;
+			pCLevel.GetPlayer().TruckPosition = new Vector2(100, 200);
+			pCLevel.GetPlayer().HamsterBall.Visible = true;
+			pCLevel.GetPlayer().EnableSheep = true;
+			pCLevel.GetBigHeadList()[0].Visible = true;
+			pPlayer.Wait(3);
+			Assert.True(TestGame.Drawn("Truck") && TestGame.Drawn("TruckAvatar") && TestGame.Drawn("HamsterBall-Outer.Foreground"));
+			Assert.Equal(new Vector3(100, 360 - 200, -1.5f), GameObject.Find("Truck").transform.localPosition);
+			Assert.True(TestGame.Drawn("BigHead1"));
+			Assert.False(TestGame.Drawn("BigHead2"));
+			Assert.Equal(640, GameObject.Find("BigHead1").transform.localPosition.x);
+			Assert.True(TestGame.Drawn("UnmountedSheep"));
+			pCLevel.GetPlayer().IsTruckVisible = false;
+			pPlayer.Wait(2);
+			Assert.False(TestGame.Drawn("Truck"));
+		}
+
+		[Fact]
 		public void TextBehaviourHoverColoursAndClickSetsTheMapState()
 		{
 			Player pPlayer = PlayAct(1);
