@@ -268,11 +268,6 @@ namespace UnityEngine
 			return pCoroutine;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour pOwner)
-		{
-			foreach (Coroutine pCoroutine in s_pCoroutines.Where(c => c.m_pOwner == (object)pOwner)) pCoroutine.m_bDone = true;
-		}
-
 		private static void Step(Coroutine pCoroutine)
 		{
 			if (!pCoroutine.m_pRoutine.MoveNext())

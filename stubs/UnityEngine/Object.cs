@@ -246,7 +246,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_bStarted;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public class Transform : Component
@@ -291,8 +290,6 @@ namespace UnityEngine
 				m_vecLocalScale = m_pParent == null ? vecScale : Vector3.Divide(vecScale, m_pParent.lossyScale);
 			}
 		}
-
-		public int childCount { get { return m_pChildren.Count; } }
 	}
 
 	public class YieldInstruction { }

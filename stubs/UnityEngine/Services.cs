@@ -33,7 +33,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
@@ -149,8 +148,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
-
 		/// <summary>The enabled camera tagged MainCamera.</summary>
 		public static Camera main
 		{
