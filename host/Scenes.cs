@@ -285,7 +285,7 @@ namespace Host
 			GameObject pRobot = Node("Robot", null, 0, 0);
 			pRobot.AddComponent<tk2dSprite>().SetSprite(Collection("Exterior"), Collection("Exterior").GetSpriteIdByName("Robot", -1));
 			pRobot.AddComponent<RobotAI>();
-			tk2dSprite pBeer = Sprite("BeerBottle", pRobot.transform, 0, 70, -0.1f, "Items", "Beer.Bottle");
+			tk2dSprite pBeer = Sprite("BeerBottle", pRobot.transform, 12, 200, -0.1f, "Items", "Beer.Bottle");
 			pBeer.gameObject.AddComponent<ParticleEmitter>();
 			pAI.m_pRobotPrefab = Prefab(pRobot.transform).gameObject;
 			pAI.m_pBulletPrefab = Prefab(Sprite("Bullet", null, 0, 0, 0, "Gui", "Bullet"));

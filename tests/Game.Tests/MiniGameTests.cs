@@ -134,18 +134,22 @@ namespace Game.Tests
 			Assert.Single(pCLevel.RobotList);
 			Assert.StartsWith("Time Remaining: 5", TestGame.Text("TimeRemaining"));
 
-			// Aim where the robot's bottle will be when the bullet lands: the bullet takes
-			// (720 - y) / 360 * 15 fixed steps, 20 to 50, to fall to the point tapped.
+			// Aim where the robot's drawn bottle will be when the bullet lands: the bullet takes
+			// y / 360 * 15 fixed steps, 20 to 50, to fall to the screen point tapped.
 			CRobot pCRobot = pCLevel.RobotList[0];
-			Assert.True(TestGame.Until(pPlayer, () => pCRobot.GetBeer().GetPosition().x > 150 && pCRobot.GetBeer().GetPosition().x < 1130, 400));
-			Vector2 vecBottle = pCRobot.GetBeer().GetPosition();
-			float fSteps = Math.Min(Math.Max((720 - vecBottle.y) / 360 * 15, 20), 50);
+			Renderer pBottle = TestGame.Find<Transform>("RangeBackground").GetComponentsInChildren(typeof(RobotAI)).Cast<RobotAI>()
+				.Single(r => typeof(RobotAI).GetField("m_pCRobot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(r) == pCRobot)
+				.GetComponentsInChildren(typeof(Renderer)).Cast<Renderer>().Single(r => r.name == "BeerBottle");
+			Assert.True(TestGame.Until(pPlayer, () => pBottle.bounds.center.x > 150 && pBottle.bounds.center.x < 1130, 400));
+			Vector3 vecBottle = pBottle.bounds.center - Camera.main.transform.position;
+			float fSteps = Math.Min(Math.Max(vecBottle.y / 360 * 15, 20), 50);
 			vecBottle.x += pCRobot.Velocity * (fSteps % 1 == 0 ? fSteps + 0.5f : (float)Math.Floor(fSteps) + 1);
-			pPlayer.Tap(vecBottle.x, 720 - vecBottle.y);
+			pPlayer.Tap(vecBottle.x, vecBottle.y);
 			Assert.Single(pCLevel.BulletList);
 			Assert.Contains("Sound: plays 'Shotgun.Fire'", TestGame.Log.ToString());
 			pPlayer.Wait(70);
 			Assert.Contains("Sound: plays 'Bottle.Smash'", TestGame.Log.ToString());
+			Assert.False(pBottle.enabled);
 			Assert.Equal(Math.Abs(pCRobot.Velocity), Avatar.Score);
 			Assert.Equal("Score: " + (int)Avatar.Score, TestGame.Text("Score"));
 			Assert.Empty(pCLevel.BulletList);
