@@ -34,15 +34,21 @@ namespace Game.Tests
 			Player pPlayer = OpenInventory();
 			pPlayer.Button("Combine");
 			pPlayer.Wait(12);
+			Assert.True(TestGame.Drawn("ItemCombineHighlight1"));
+			Assert.False(TestGame.Drawn("ItemCombineHighlight2"));
 			pPlayer.Key(KeyCode.RightArrow);
 			pPlayer.Wait(2);
+			Assert.Equal(TestGame.Find<Transform>("Item2").position.x, TestGame.Find<Transform>("ItemUseHighlight").position.x);
 			Assert.Empty(TestGame.Log.ToString().Split("'Hammering'").Skip(1));
 			pPlayer.Button("Combine");
 			pPlayer.Wait(2);
+			Assert.True(TestGame.Drawn("ItemCombineHighlight2"));
 			Assert.Contains("Sound: plays 'Hammering' on SoundSource1", TestGame.Log.ToString());
 			Assert.Equal(new[] { 303, 304 }, Level.ItemList.Select(i => i.Actor.OID));
 			pPlayer.Wait(70);
 			Assert.Equal(new[] { 305 }, Level.ItemList.Select(i => i.Actor.OID));
+			Assert.Contains("Item1  Pipe.Gun", pPlayer.Show());
+			Assert.False(TestGame.Drawn("Item2") || TestGame.Drawn("ItemCombineHighlight1"));
 		}
 
 		[Fact]

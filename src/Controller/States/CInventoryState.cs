@@ -83,28 +83,6 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
                 {
                     throw new Exception("*** Error: m_ptk2dItemSpriteArray[" + iCount + "] == null");
                 }
-                if (iCount < 8)
-                {
-                    // Change sprite
-                    m_ptk2dItemSpriteArray[iCount].spriteId = m_ptk2dItemSpriteArray[iCount].GetSpriteIdByName(pCItem.Actor.Image.FileName);
-
-                    // Scale 2D sprite
-                    Vector3 vecScale = new Vector3();
-                    // Scales the sprite to fill a 90 x 82 slot. max is taken as half the untrimmed
-                    // size, so max.x = 45 gives a scale of 1 and max.x = 90 gives 0.5.
-                    vecScale.x = 90.0f / (m_ptk2dItemSpriteArray[iCount].GetUntrimmedBounds().max.x * 2.0f);
-                    vecScale.y = 82.0f / (m_ptk2dItemSpriteArray[iCount].GetUntrimmedBounds().max.y * 2.0f);
-                    vecScale.z = 1.0f;
-                    m_ptk2dItemSpriteArray[iCount].transform.localScale = vecScale;
-
-                    // Wake
-                    m_ptk2dItemSpriteArray[iCount].renderer.enabled = true;
-                }
-                else
-                {
-                    // Remove
-                    m_ptk2dItemSpriteArray[iCount].renderer.enabled = false;
-                }
                 iCount++;
             }
 
@@ -121,6 +99,8 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
                 // Combine highlights always start hidden on open.
                 tk2dSpritePanel.renderer.enabled = false;
             }
+
+            Draw();
         }
 
         void HandleInput()
@@ -336,7 +316,11 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
                 }
             }
 
-
+            // Leaving the screen has already hidden its sprites.
+            if (pCLevel.IsInventoryOpen)
+            {
+                Draw();
+            }
         }
 
         void Update()
@@ -385,8 +369,55 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
         void Draw()
         {
             CLevel pCLevel = CServiceLocator.GetLevel();
+            int iCount = 0;
             foreach (CItem pCItem in pCLevel.ItemList)
             {
+                if (iCount < 8)
+                {
+                    // Change sprite
+                    m_ptk2dItemSpriteArray[iCount].spriteId = m_ptk2dItemSpriteArray[iCount].GetSpriteIdByName(pCItem.Actor.Image.FileName);
+
+                    // Scale 2D sprite
+                    Vector3 vecScale = new Vector3();
+                    // Scales the sprite to fill a 90 x 82 slot. max is taken as half the untrimmed
+                    // size, so max.x = 45 gives a scale of 1 and max.x = 90 gives 0.5.
+                    vecScale.x = 90.0f / (m_ptk2dItemSpriteArray[iCount].GetUntrimmedBounds().max.x * 2.0f);
+                    vecScale.y = 82.0f / (m_ptk2dItemSpriteArray[iCount].GetUntrimmedBounds().max.y * 2.0f);
+                    vecScale.z = 1.0f;
+                    m_ptk2dItemSpriteArray[iCount].transform.localScale = vecScale;
+
+                    // Wake
+                    m_ptk2dItemSpriteArray[iCount].renderer.enabled = true;
+                }
+                else
+                {
+                    // Remove
+                    m_ptk2dItemSpriteArray[iCount].renderer.enabled = false;
+                }
+                iCount++;
+            }
+
+            // Sprites past the list (the parts a combine removed) are hidden.
+            for (int i = iCount; i < 8; i++)
+            {
+                if (m_ptk2dItemSpriteArray[i] != null)
+                {
+                    m_ptk2dItemSpriteArray[i].renderer.enabled = false;
+                }
+            }
+
+            // ItemUseHighlight stands over the selected item's sprite.
+            if (m_iSelectedItem <= iCount)
+            {
+                Vector3 vecPosition = m_ptk2dItemSpriteArray[m_iSelectedItem - 1].transform.position;
+                vecPosition.z = m_pk2dItemUseHighlight.transform.position.z;
+                m_pk2dItemUseHighlight.transform.position = vecPosition;
+            }
+
+            // ItemCombineHighlightArray shows the items marked for a combine.
+            for (int i = 0; i < 8; i++)
+            {
+                m_ptk2dItemCombineHighlightSpriteArray[i].renderer.enabled = (i < iCount) && pCLevel.ItemList[i].IsCombineSelected;
             }
         }
     }
