@@ -52,6 +52,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MoreItemsThanSpritesShowTheFirstEight()
+		{
+			Player pPlayer = LocationTests.Ready();
+			for (int i = 0; i < 7; i++) Level.ItemList.Add(new CItem { Actor = Level.ItemList[0].Actor });
+			pPlayer.Button("Inventory");
+			pPlayer.Wait(2);
+			Assert.IsType<CInventoryState>(CGameManager.GetStateManager().GetStateManager());
+			Assert.True(TestGame.Drawn("Item8"));
+		}
+
+		[Fact]
 		public void ASelectedItemIsUsedOnAnActor()
 		{
 			Player pPlayer = OpenInventory();
@@ -69,6 +80,10 @@ namespace Game.Tests
 			Assert.Equal(StageStateEnum.WaitingForUseMouseInput, LocationTests.State());
 			pPlayer.Tap(500, 340);
 			Assert.True(TestGame.Until(pPlayer, () => TestGame.Text("DialogLabel") == "BUDDY: A pipe gun? Put that thing away before somebody gets hurt."));
+			pPlayer.Tap(NextX, NextY);
+			Assert.True(TestGame.Until(pPlayer, () => LocationTests.State() == StageStateEnum.WaitingForMouseInput));
+			Assert.Null(Level.SelectedItem);
+			Assert.False(TestGame.Drawn("MouseItem"));
 		}
 
 		[Fact]

@@ -152,10 +152,13 @@ namespace Game.Tests
 			pPlayer.Tap(300, 280);
 			pPlayer.Wait(2);
 			Assert.Equal(103, pCLevel.SelectedItem.Actor.OID);
+			Assert.False(pCLevel.IsInventoryOpen);
+			Assert.True(TestGame.Drawn("MouseItem"));
 			Assert.True(TestGame.Drawn("CancelButton"));
 			pPlayer.Tap(160, 60);
 			pPlayer.Wait(2);
 			Assert.Equal(StageStateEnum.WaitingForMouseInput, State());
+			Assert.False(TestGame.Drawn("MouseItem"));
 
 			// Back on the map, to the trailer, and the wrench given to Buddy ends the act.
 			pPlayer.Tap(60, 660);

@@ -183,6 +183,8 @@ namespace Game.Tests
 			Engine.Frame();
 			Assert.Equal(Color.white, pText.color);
 			pPlayer.Tap(300, 100);
+			Assert.IsType<CLocationState>(CGameManager.GetStateManager().GetStateManager());
+			pPlayer.Tap(100, 100);
 			Assert.IsType<CMapState>(CGameManager.GetStateManager().GetStateManager());
 			Assert.NotNull(GameObject.Find("MapScreen"));
 		}

@@ -54,13 +54,15 @@ namespace Game.Tests
 			Assert.DoesNotContain("Tic.Tac.Toe-O", Enumerable.Range(1, 9).Select(Square));
 			pPlayer.Wait(30);
 			Assert.Single(Enumerable.Range(1, 9).Select(Square), s => s == "Tic.Tac.Toe-O");
-			Assert.NotEqual("Tic.Tac.Toe-O", Square(9));
 
-			// X at 1 threatens 1-5-9, so the computer blocks at 9; the player's tap takes it back.
-			pPlayer.Tap(SquareAt(1).x, SquareAt(1).y);
+			// A tap on a filled square is ignored, and the turn stays with the player.
+			int iO = Enumerable.Range(1, 9).First(i => Square(i) == "Tic.Tac.Toe-O");
+			pPlayer.Tap(SquareAt(iO).x, SquareAt(iO).y);
 			pPlayer.Wait(130);
-			Assert.Equal("Tic.Tac.Toe-O", Square(9));
-			pPlayer.Tap(SquareAt(9).x, SquareAt(9).y);
+			Assert.Equal("Tic.Tac.Toe-O", Square(iO));
+			Assert.Single(Enumerable.Range(1, 9).Select(Square), s => s == "Tic.Tac.Toe-O");
+			Set("XX.OO....", EnumOpponentList.King);
+			pPlayer.Tap(SquareAt(3).x, SquareAt(3).y);
 			pPlayer.Wait(3);
 			Assert.Equal(1, Avatar.KingsWins);
 			Assert.Equal("King's Score: 1", TestGame.Text("KingsScore"));
@@ -76,6 +78,12 @@ namespace Game.Tests
 			CServiceLocator.GetLevel().IsMiniGameOpen = true;
 			CGameManager.GetStateManager().AddState(typeof(CTicTacToeState), 1);
 			pPlayer.Wait(1);
+			return Set(sBoard, pToMove);
+		}
+
+		/// <summary>The open board's squares and turn set as the test says.</summary>
+		private static TicTacToeScreenAI Set(string sBoard, EnumOpponentList pToMove)
+		{
 			TicTacToeScreenAI pAI = TestGame.Find<TicTacToeScreenAI>("TicTacToeScreen");
 			EnumTicTacToeSquares[,] pBoard = (EnumTicTacToeSquares[,])typeof(TicTacToeScreenAI).GetField("m_pEnumTicTacToeArray", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pAI);
 			for (int i = 0; i < 9; i++)

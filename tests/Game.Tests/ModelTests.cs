@@ -172,6 +172,32 @@ namespace Game.Tests
 			pCPlayer.DestinationLocation = null;
 			pCPlayer.SetPlayersDestination(pTrailer);
 			Assert.Equal(DirectionType.Down, pCPlayer.GetDirection());
+
+			// A segment shorter than four units is walked in one step.
+			CLocation pNear = new CLocation { Position = pTrailer.Position + new Vector2(0, -2) };
+			pCPlayer.Location = pTrailer;
+			pCPlayer.DestinationLocation = null;
+			pCPlayer.SetPlayersDestination(pNear);
+			pCPlayer.Update();
+			Assert.Same(pNear, pCPlayer.Location);
+			Assert.Equal(pNear.Position, pCPlayer.GetPosition());
+		}
+
+		[Fact]
+		public void PositionsReadTheSameInACommaCulture()
+		{
+			System.Globalization.CultureInfo pCulture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				Assert.Equal(new Vector2(12.5f, 40), new CActorXml { m_vecPosition = "12.5 40" }.GetPositon());
+				Assert.Equal(new Vector2(0.5f, 3), new CCircleXml { m_vecPosition = "0.5 3" }.GetPositon());
+				Assert.Equal(new Vector2(100.25f, 250), new CLocationXml { m_vecPosition = "100.25 250" }.GetPositon());
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.CurrentCulture = pCulture;
+			}
 		}
 
 		[Fact]

@@ -1094,6 +1094,9 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
                             }
                             pCLevel.SelectedItem = pItem;
                             DestroyInventoryItemList();
+                            m_pCLevel.IsInventoryOpen = false;
+                            m_pMouseItem.spriteId = m_pMouseItem.GetSpriteIdByName(pItem.Actor.Image.FileName);
+                            m_pMouseItem.renderer.enabled = true;
                             m_pInventoryButton.collider.enabled = false;
                             m_pInventoryButton.renderer.enabled = false;
                             m_pCancelButton.collider.enabled = true;
@@ -1104,6 +1107,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
                     case "CancelButton":
                         m_pCancelButton.collider.enabled = false;
                         m_pCancelButton.renderer.enabled = false;
+                        m_pMouseItem.renderer.enabled = false;
                         m_pInventoryButton.collider.enabled = true;
                         m_pInventoryButton.renderer.enabled = true;
                         m_pStageStateEnum = StageStateEnum.WaitingForMouseInput;
@@ -1650,6 +1654,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
                             else if (m_pCLevel.SelectedItem != null)
                             {
                                 m_pCLevel.SelectedItem = null;
+                                m_pMouseItem.renderer.enabled = false;
                                 m_pStageStateEnum = StageStateEnum.WaitingForMouseInput;
                             }
                             else if (m_pCConversation.LeaveConversationEnabled)

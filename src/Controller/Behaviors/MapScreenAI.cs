@@ -756,7 +756,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 				else
 				{
 					// BigSheepSprites
-					m_ptk2dSprite.spriteId	= GetSheepSpriteId((int)(pCPlayer.GetAnitmationFrame()));
+					m_ptk2dSprite.spriteId	= GetSheepSpriteId(pCPlayer.GetSheep().GetFrame());
 				}
 				break;
 				

@@ -107,12 +107,14 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 
 
         /// <summary>
-        /// Hide the GameOver text so it is not already showing when the next round starts.
+        /// Hide the GameOver text so it is not already showing when the next round starts, and put
+        /// the camera back where Initialize found it.
         /// </summary>
         public void Deactivate()
         {
             // Turn off GameOver Visible just in case
             m_pGameOver.renderer.enabled = false;
+            tk2dCamera.Instance.camera.transform.position = m_vecMapSavePosition;
 
             gameObject.SetActive(false);
         }
@@ -178,6 +180,8 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
                 {
                     if (touch.phase == TouchPhase.Began)
                     {
+                        // Each bullet goes to its own touch's point.
+                        m_vecMousePosition = CVectorUtility.CorrectScreenOrigin(tk2dCamera.Instance.camera.ScreenToWorldPoint(touch.position));
                         HandleMouseDown();
                     }
                 }

@@ -8,6 +8,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
     public class TextBehaviourScript : MonoBehaviour
     {
         private tk2dTextMesh textMesh;
+        private bool mouseOver;
 
 
         private void Start()
@@ -19,6 +20,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
         private void OnMouseEnter()
         {
             Debug.Log(gameObject.name + " OnMouseEnter");
+            mouseOver = true;
 
             // This code gets called EVEN if gameObject.intVisible = false
             textMesh.color = Color.green;
@@ -31,6 +33,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
         private void OnMouseExit()
         {
             Debug.Log(gameObject.name + " OnMouseExit");
+            mouseOver = false;
 
             textMesh.color = Color.white;
             textMesh.Commit();
@@ -40,10 +43,9 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
         private void Update()
         {
             // This section only executes on left-mouse clicks, not on touches at this time
-            if (Input.GetMouseButton(0) == true)
+            if (mouseOver && Input.GetMouseButtonDown(0) == true)
             {
-                // Fires every frame the left button is held, whether or not the pointer is over
-                // this text.
+                // Fires once as the left button goes down over this text.
                 CGameManager.GetStateManager().SetState(typeof(CMapState));
             }
         }

@@ -135,11 +135,14 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors {
 
 
     /// <summary>
-    ///   Deactivate the state by hiding the game over text and turning off the game object.
+    ///   Deactivate the state by hiding the game over text, putting the camera back and turning off
+    ///   the game object.
     /// </summary>
     public void Deactivate() {
       // turn off the render
       m_pGameOver.renderer.enabled = false;
+      // put the camera back where Initialize found it
+      tk2dCamera.Instance.camera.transform.position = m_vecMapSavePosition;
 
       // turn off the screen
       gameObject.SetActive(false);
@@ -162,8 +165,11 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors {
         } 
 
         // Matches by object name, so the board objects must keep the names Position01 to
-        // Position09. The clicked cell is not checked for being empty, so a tap on a filled cell
-        // overwrites it.
+        // Position09. A tap on a filled cell is ignored and the turn stays with the player.
+        if (pHit.transform.name.StartsWith("Position") &&
+            GetPosition(int.Parse(pHit.transform.name.Substring(8))) != EnumTicTacToeSquares.Empty) {
+          return;
+        }
         switch (pHit.transform.name) {
         case "Position01":
           PlayRandomKarateSound();
@@ -284,7 +290,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors {
             AiSmartMove(m_pEnumPlayersAvatar) == false) {
 
           // get the randomizer
-          int iRandomNumber = (int)CRandonUtility.RandomBetween(1.0f, iCountedMoves);
+          int iRandomNumber = (int)CRandonUtility.RandomBetween(1.0f, iCountedMoves + 1);
           // Reused as the 1-based number of the cell being scanned, counting every cell whether it
           // is empty or not.
           iCountedMoves     = 1;

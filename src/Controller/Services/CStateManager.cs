@@ -67,7 +67,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
             {
                 m_pCurrentState = m_pIPreviousGameStateList[m_pIPreviousGameStateList.Count - 1];
                 m_pCurrentState.OnResume();
-                m_pIPreviousGameStateList.Remove(m_pCurrentState);
+                m_pIPreviousGameStateList.RemoveAt(m_pIPreviousGameStateList.Count - 1);
             }
             else
             {

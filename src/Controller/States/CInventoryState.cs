@@ -77,6 +77,11 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
             m_ptk2dItemSpriteArray = new tk2dSprite[8];
             foreach (CItem pCItem in m_pCLevel.ItemList)
             {
+                // Only the first eight items have a sprite.
+                if (iCount == 8)
+                {
+                    break;
+                }
                 // One scene sprite per held item, named Item1, Item2 and so on in list order.
                 m_ptk2dItemSpriteArray[iCount] = (tk2dSprite)GameObject.Find("Item" + (iCount + 1).ToString()).GetComponent(typeof(tk2dSprite));
                 if (m_ptk2dItemSpriteArray[iCount] == null)
@@ -372,6 +377,10 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
             int iCount = 0;
             foreach (CItem pCItem in pCLevel.ItemList)
             {
+                if (iCount == 8)
+                {
+                    break;
+                }
                 if (iCount < 8)
                 {
                     // Change sprite

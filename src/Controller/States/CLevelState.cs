@@ -157,9 +157,9 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
                             // Attempt to Find THe Collection
                             tk2dSpriteCollectionData pCollection = Resources.Load("Collections/" + pCActor.Image.m_pSpriteSheetEnum.ToString() + " Collection", typeof(tk2dSpriteCollectionData)) as tk2dSpriteCollectionData;
                             // The sprite name is looked up with -1 as the fallback id, so -1 means
-                            // the sprite is missing. If the collection itself fails to load,
-                            // pCollection is null and this line throws.
-                            if (pCollection.GetSpriteIdByName(pCActor.Image.FileName, -1) == -1)
+                            // the sprite is missing. A collection that fails to load is reported
+                            // the same way.
+                            if (pCollection == null || pCollection.GetSpriteIdByName(pCActor.Image.FileName, -1) == -1)
                             {
                                 Debug.Log("Error: Unable to Find Actor for Stage = " + pCStage.Name + " with Filename = " + pCActor.Image.FileName + " in Collectoin Named " + pCActor.Image.m_pSpriteSheetEnum.ToString() + " Collection...");
                                 // Debug.Break pauses the editor so the error can be inspected; the

@@ -170,7 +170,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain
 		public void
 			Update()
 		{
-			m_pElapsedTime -= TimeSpan.FromSeconds(Time.deltaTime);
+			m_pElapsedTime += TimeSpan.FromSeconds(Time.deltaTime);
 		}
     }
 }

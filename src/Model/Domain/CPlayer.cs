@@ -457,9 +457,8 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain {
           float fDistance = (float)CVectorUtility.CalculateDistance(m_pCSourceLocation.Position, m_pCDestinationLocation.Position);
           float fOldDistance;
           // Splits the segment into roughly 4-unit steps that divide it evenly: a distance of 10
-          // gives (int)2.5 = 2 steps of 5. A segment shorter than 4 gives a divisor of 0, so the
-          // offset becomes infinity (or NaN for 0).
-          fOffset = fDistance / (int)(fDistance / 4);
+          // gives (int)2.5 = 2 steps of 5. A segment shorter than 4 is walked in one step.
+          fOffset = fDistance / Math.Max(1, (int)(fDistance / 4));
           m_fMovementOffset += fOffset;
           // Sin for x and minus Cos for y treat angle 0 as pointing toward negative y, measured
           // clockwise.

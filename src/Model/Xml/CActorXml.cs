@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 using VELRALIX.TrailerParkKingEp2.Enumerations;
@@ -78,7 +79,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Xml
 		public Vector2 GetPositon()
 		{
 			String[] result = m_vecPosition.Split(' ');
-			return new Vector2(Single.Parse(result[0]), Single.Parse(result[1]));
+			return new Vector2(Single.Parse(result[0], CultureInfo.InvariantCulture), Single.Parse(result[1], CultureInfo.InvariantCulture));
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using VELRALIX.TrailerParkKingEp2.Enumerations;
 using System.Xml;
 using System.Xml.Serialization;
@@ -28,7 +29,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Xml
 		public Vector2 GetPositon()
 		{
 			String[] result = m_vecPosition.Split(' ');
-			return new Vector2( Single.Parse(result[0]), Single.Parse(result[1]));
+			return new Vector2( Single.Parse(result[0], CultureInfo.InvariantCulture), Single.Parse(result[1], CultureInfo.InvariantCulture));
 		}
 
 		[XmlElement("m_iOID")]
