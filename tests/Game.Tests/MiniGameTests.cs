@@ -152,7 +152,15 @@ namespace Game.Tests
 			Vector3 vecBottle = pBottle.bounds.center - Camera.main.transform.position;
 			float fSteps = Math.Min(Math.Max(vecBottle.y / 360 * 15, 20), 50);
 			vecBottle.x += pCRobot.Velocity * (fSteps % 1 == 0 ? fSteps + 0.5f : (float)Math.Floor(fSteps) + 1);
-			pPlayer.Tap(vecBottle.x, vecBottle.y);
+			// A count that is not whole carries the bullet on to the next whole step, past the
+			// point tapped, so the tap falls short of the bottle by that much.
+			Vector2 vecCentre = new Vector2(640, 360), vecAim = vecBottle;
+			for (int i = 0; i < 3; i++)
+			{
+				float fAimSteps = Math.Min(Math.Max(vecAim.y / 360 * 15, 20), 50);
+				vecAim = vecCentre + ((Vector2)vecBottle - vecCentre) * (fAimSteps / (float)Math.Ceiling(fAimSteps));
+			}
+			pPlayer.Tap(vecAim.x, vecAim.y);
 			Assert.Single(pCLevel.BulletList);
 			Assert.Contains("Sound: plays 'Shotgun.Fire'", TestGame.Log.ToString());
 			pPlayer.Wait(70);
