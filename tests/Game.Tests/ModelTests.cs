@@ -190,9 +190,9 @@ namespace Game.Tests
 			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 			try
 			{
-				Assert.Equal(new Vector2(12.5f, 40), new CActorXml { m_vecPosition = "12.5 40" }.GetPositon());
-				Assert.Equal(new Vector2(0.5f, 3), new CCircleXml { m_vecPosition = "0.5 3" }.GetPositon());
-				Assert.Equal(new Vector2(100.25f, 250), new CLocationXml { m_vecPosition = "100.25 250" }.GetPositon());
+				Assert.Equal(new Vector2(12.5f, 40), new CActorXml { m_vecPosition = "12.5 40" }.GetPosition());
+				Assert.Equal(new Vector2(0.5f, 3), new CCircleXml { m_vecPosition = "0.5 3" }.GetPosition());
+				Assert.Equal(new Vector2(100.25f, 250), new CLocationXml { m_vecPosition = "100.25 250" }.GetPosition());
 			}
 			finally
 			{

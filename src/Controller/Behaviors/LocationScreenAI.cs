@@ -300,7 +300,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
             Int32 iSpriteId       = 0;
             Int32 iDepth          = 1;
             Boolean bFound        = false;
-            String sCollectionNmae = string.Empty;
+            String sCollectionName = string.Empty;
             foreach (Model.Domain.CActor pCActor in m_pCStage.ActorList)
             {
                 //
@@ -331,14 +331,14 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
                 pSprite.transform.localPosition = vecPosition;
                 //
                 // ...set each image...
-                sCollectionNmae = pCActor.Image.m_pSpriteSheetEnum.ToString() + " Collection";
+                sCollectionName = pCActor.Image.m_pSpriteSheetEnum.ToString() + " Collection";
                 bFound        = false;
                 // The collection is found by the name "<sheet> Collection", so the collections
                 // assigned in the inspector must use exactly that naming. If no collection
                 // matches, an exception is thrown for that actor.
                 foreach (tk2dSpriteCollectionData pTk2dSpriteCollectionData in m_ptk2dSpriteCollectionData)
                 {
-                    if (sCollectionNmae == pTk2dSpriteCollectionData.name)
+                    if (sCollectionName == pTk2dSpriteCollectionData.name)
                     {
                         // The -1 default makes a missing sprite name detectable instead of falling
                         // back to some other sprite.
@@ -1379,7 +1379,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
             Boolean bComplete = true;
             //
             // ...handle stage change...
-            if (m_pCLevel.InTrailer && m_pCLevel.AllowMusicToChange && Controller.Services.CGameManager.GetAudioManager().GetCurrentMusicAudiClipName() != m_pCStage.MusicName)
+            if (m_pCLevel.InTrailer && m_pCLevel.AllowMusicToChange && Controller.Services.CGameManager.GetAudioManager().GetCurrentMusicAudioClipName() != m_pCStage.MusicName)
             {
                 Controller.Services.CGameManager.GetAudioManager().PlayMusic(m_pCStage.MusicName);
             }

@@ -22,7 +22,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 		/// </summary>
 		private tk2dSprite m_pLockSprite = null;
 		
-		private DirectionType m_DirectionEmum = DirectionType.Right;
+		private DirectionType m_DirectionEnum = DirectionType.Right;
 		private float m_fPaddleLockAngle = 0f;
 
 		private void Start ()
@@ -63,7 +63,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 
 					// For the locked sprite, simulate shaking for that "Angry look"
 					// Throttle
-					if (m_DirectionEmum == DirectionType.Right)
+					if (m_DirectionEnum == DirectionType.Right)
 					{
 						// One degree per physics step; at Unity's default fixed step of 0.02 s a
 						// full sweep from -45 to 45 takes 90 steps, about 1.8 s.
@@ -73,16 +73,16 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 						// degrees inclusive.
 						if (m_fPaddleLockAngle >= 45.0f)
 						{
-							m_DirectionEmum = DirectionType.Left;
+							m_DirectionEnum = DirectionType.Left;
 						}
 					}
-					else if (m_DirectionEmum == DirectionType.Left)
+					else if (m_DirectionEnum == DirectionType.Left)
 					{
 						m_fPaddleLockAngle -= 1.0f;
 	
 						if (m_fPaddleLockAngle <= -45.0f)
 						{
-							m_DirectionEmum = DirectionType.Right;
+							m_DirectionEnum = DirectionType.Right;
 						}
 					}
 					

@@ -512,7 +512,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 			
 			if (iSpriteId == -1)
 			{
-				throw (new Exception("*** Error: GetSpriteId() - Can't find Player Sprite ID = " + pCPlayer.GetAnitmationFrame() + " ***"));
+				throw (new Exception("*** Error: GetSpriteId() - Can't find Player Sprite ID = " + pCPlayer.GetAnimationFrame() + " ***"));
 			}
 
 			return iSpriteId;
@@ -567,7 +567,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 			
 			if (iSpriteId == -1)
 			{
-				throw (new Exception("*** Error: GetSpriteId() - Can't find Sheep Sprite ID = " + pCPlayer.GetAnitmationFrame() + " ***"));
+				throw (new Exception("*** Error: GetSpriteId() - Can't find Sheep Sprite ID = " + pCPlayer.GetAnimationFrame() + " ***"));
 			}
 			
 			return iSpriteId;
@@ -678,7 +678,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 			{
 				// Restarts the map track only when another clip is current, so it is not restarted
 				// every physics step.
-				if (CGameManager.GetAudioManager().GetCurrentMusicAudiClipName() != "TPK.2-Map.Music")
+				if (CGameManager.GetAudioManager().GetCurrentMusicAudioClipName() != "TPK.2-Map.Music")
 				{
 					CGameManager.GetAudioManager().PlayMusic("TPK.2-Map.Music");
 				}
@@ -710,7 +710,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 				m_pUserMessageText.text = m_pCScriptActions.GetUserMessageText().ToString();
 				m_pUserMessageText.Commit();
 
-				m_pUserMessageSubText.text = m_pCScriptActions.GetUserMessageSecodaryText().ToString();
+				m_pUserMessageSubText.text = m_pCScriptActions.GetUserMessageSecondaryText().ToString();
 				m_pUserMessageSubText.Commit();
 				
 				m_pUserMessageText.renderer.enabled		= true;
@@ -737,7 +737,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 
 				if (!pCPlayer.MountedSheep)
 				{
-					m_ptk2dSprite.spriteId	= GetPlayerSpriteId((int)(pCPlayer.GetAnitmationFrame()));
+					m_ptk2dSprite.spriteId	= GetPlayerSpriteId((int)(pCPlayer.GetAnimationFrame()));
 				}
 				else
 				{
@@ -751,7 +751,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 
 				if (!pCPlayer.MountedSheep)
 				{
-					m_ptk2dSprite.spriteId	= GetPlayerSpriteId((int)(pCPlayer.GetAnitmationFrame()));
+					m_ptk2dSprite.spriteId	= GetPlayerSpriteId((int)(pCPlayer.GetAnimationFrame()));
 				}
 				else
 				{
@@ -763,11 +763,11 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 			case DirectionType.Up:
 				// Up and down share the climb frames, which start at 5, so the animation frame is
 				// offset by 4.
-				m_ptk2dSprite.spriteId = GetPlayerSpriteId((int)(pCPlayer.GetAnitmationFrame() + 4));
+				m_ptk2dSprite.spriteId = GetPlayerSpriteId((int)(pCPlayer.GetAnimationFrame() + 4));
 				break;
 				
 			case DirectionType.Down:
-				m_ptk2dSprite.spriteId = GetPlayerSpriteId((int)(pCPlayer.GetAnitmationFrame() + 4));
+				m_ptk2dSprite.spriteId = GetPlayerSpriteId((int)(pCPlayer.GetAnimationFrame() + 4));
 				break;
 			}
 			

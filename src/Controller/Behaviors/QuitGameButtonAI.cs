@@ -13,7 +13,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 	/// </summary>
 	public class QuitGameButtonAI : MonoBehaviour
 	{
-		private tk2dTextMesh	pTtextMesh;
+		private tk2dTextMesh	pTextMesh;
 
 
 
@@ -22,7 +22,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 		//
 		void Start()
 		{
-			pTtextMesh = this.GetComponent<tk2dTextMesh>();
+			pTextMesh = this.GetComponent<tk2dTextMesh>();
 		}
 
 

@@ -11,7 +11,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 {
 	public class ResumeGameButtonAI : MonoBehaviour
 	{
-		private tk2dTextMesh	pTtextMesh;
+		private tk2dTextMesh	pTextMesh;
 
 
 
@@ -20,7 +20,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 		//
 		void Start()
 		{
-			pTtextMesh = this.GetComponent<tk2dTextMesh>();
+			pTextMesh = this.GetComponent<tk2dTextMesh>();
 		}
 
 

@@ -101,7 +101,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors {
 
           // update the animation
           m_pTruckAvatar.spriteId = m_pTruckAvatar.GetSpriteIdByName("Avatar-TruckInBallRight-0" + 
-            m_pCHamsterBall.GetAnitmationFrame().ToString());
+            m_pCHamsterBall.GetAnimationFrame().ToString());
 
           // all of the subcomponents
           foreach (tk2dSprite pChildSprite in m_pHamsterBallView.GetComponentsInChildren(typeof(tk2dSprite))) {

@@ -31,7 +31,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
          m_bMusicEnabled = true;
 		}
 		
-      public string GetCurrentMusicAudiClipName()
+      public string GetCurrentMusicAudioClipName()
 		{
          return m_pFadingInAudioClip.name;
 		}

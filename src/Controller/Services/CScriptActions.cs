@@ -53,7 +53,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
 			return this.m_sbUserMessageText;
 		}
 		
-		public StringBuilder GetUserMessageSecodaryText(){
+		public StringBuilder GetUserMessageSecondaryText(){
 			return this.m_sbUserMessageSecondaryText;
 		}
 		

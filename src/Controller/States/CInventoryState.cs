@@ -13,7 +13,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
     public class CInventoryState : IGameState
     {
         tk2dSprite m_ptk2dInventoryPanelSprite = null;
-        tk2dSprite m_pk2dItemUseHighlight = null;
+        tk2dSprite m_ptk2dItemUseHighlight = null;
         tk2dSprite[] m_ptk2dItemCombineHighlightSpriteArray = null;
         tk2dSprite[] m_ptk2dItemSpriteArray = null;
 
@@ -55,10 +55,10 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
             }
 
             // ItemUseHighlight
-            m_pk2dItemUseHighlight = (tk2dSprite)GameObject.Find("ItemUseHighlight").GetComponent(typeof(tk2dSprite));
-            if (m_pk2dItemUseHighlight == null)
+            m_ptk2dItemUseHighlight = (tk2dSprite)GameObject.Find("ItemUseHighlight").GetComponent(typeof(tk2dSprite));
+            if (m_ptk2dItemUseHighlight == null)
             {
-                throw new Exception("*** Error: m_pk2dItemUseHighlight == null");
+                throw new Exception("*** Error: m_ptk2dItemUseHighlight == null");
             }
 
             // ItemCombineHighlightArray
@@ -96,7 +96,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
             m_ptk2dInventoryPanelSprite.renderer.enabled = true;
 
             // ItemUseHighlight
-            m_pk2dItemUseHighlight.renderer.enabled = true;
+            m_ptk2dItemUseHighlight.renderer.enabled = true;
 
             // ItemCombineHighlightArray
             foreach (tk2dSprite tk2dSpritePanel in m_ptk2dItemCombineHighlightSpriteArray)
@@ -338,7 +338,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
             m_ptk2dInventoryPanelSprite.renderer.enabled = false;
 
             // ItemUseHighlight
-            m_pk2dItemUseHighlight.renderer.enabled = false;
+            m_ptk2dItemUseHighlight.renderer.enabled = false;
 
             // ItemCombineHighlightArray
             foreach (tk2dSprite tk2dSpritePanel in m_ptk2dItemCombineHighlightSpriteArray)
@@ -419,8 +419,8 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
             if (m_iSelectedItem <= iCount)
             {
                 Vector3 vecPosition = m_ptk2dItemSpriteArray[m_iSelectedItem - 1].transform.position;
-                vecPosition.z = m_pk2dItemUseHighlight.transform.position.z;
-                m_pk2dItemUseHighlight.transform.position = vecPosition;
+                vecPosition.z = m_ptk2dItemUseHighlight.transform.position.z;
+                m_ptk2dItemUseHighlight.transform.position = vecPosition;
             }
 
             // ItemCombineHighlightArray shows the items marked for a combine.

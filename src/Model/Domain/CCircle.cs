@@ -47,7 +47,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain
 		{
 			CCircle pCCircle = new CCircle();
 			
-			pCCircle.Position = pCCircleXml.GetPositon();
+			pCCircle.Position = pCCircleXml.GetPosition();
 			pCCircle.Radius = pCCircleXml.GetRadius();
 			
 			return pCCircle;

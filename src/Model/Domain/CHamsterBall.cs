@@ -111,7 +111,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain
 			return m_enumDirection;
 		}
 		
-		public int GetAnitmationFrame()
+		public int GetAnimationFrame()
 		{
 			return m_iFrame;
 		}

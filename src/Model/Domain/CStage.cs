@@ -133,7 +133,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain {
     /// True only if the topmost enabled actor under the point has a conversation. A hit on an actor
     /// without one stops the search, so actors below it are not tried.
     /// </summary>
-    public bool OnHover(Vector2 vecPosistion) {
+    public bool OnHover(Vector2 vecPosition) {
       CActor pCActor = null;
       CLevel pCLevel = CServiceLocator.GetLevel();
       // Higher DrawOrder is drawn on top, so it is tested first. OID breaks ties so the choice is
@@ -149,7 +149,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain {
           pCCircle.CalcTransformedPosition(element.Position + element.Offset, Mathf.PI/180 * element.Angle, element.Scale);
         }
         // A disabled actor is skipped, yet the search carries on beneath it.
-        if (element.Intersects(vecPosistion, element.Scale) && element.Enabled) {
+        if (element.Intersects(vecPosition, element.Scale) && element.Enabled) {
           pCActor = element;
           CConversation pCConversation = pCLevel.FindConversation(pCActor, false);
           if (pCConversation != null) {
@@ -164,7 +164,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain {
     /// <summary>
     /// Returns the topmost enabled actor under the point, or null.
     /// </summary>
-    public CActor OnClick(Vector2 vecPosistion) {
+    public CActor OnClick(Vector2 vecPosition) {
       CActor pCActor = null;
       var actors = from element in m_pCActorList
                    orderby element.DrawOrder descending, element.OID ascending
@@ -174,7 +174,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain {
           CCircle pCCircle = element.Image.CircleList[j];
           pCCircle.CalcTransformedPosition(element.Position + element.Offset, Mathf.PI/180 * element.Angle, element.Scale);
         }
-        if (element.Intersects(vecPosistion, element.Scale) && element.Enabled) {
+        if (element.Intersects(vecPosition, element.Scale) && element.Enabled) {
           pCActor = element;
           break;
         }                

@@ -133,7 +133,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Factory
                     foreach (CCircleXml pCCircleXml in pCImageXml.m_pCCircleXmlList)
                     {
                         CCircle pCCircle = new CCircle();
-                        pCCircle.Position = pCCircleXml.GetPositon();
+                        pCCircle.Position = pCCircleXml.GetPosition();
                         pCCircle.Radius = pCCircleXml.GetRadius();
                         pCImage.CircleList.Add(pCCircle);
                     }
@@ -160,8 +160,8 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Factory
 
 					// Shifts the stored position by half of 1280x720 so locations are relative to
 					// the screen centre, e.g. (640, 360) becomes (0, 0).
-					vecPosition.x = pCLocationXml.GetPositon().x - 1280 / 2;
-					vecPosition.y = pCLocationXml.GetPositon().y - 720 / 2;
+					vecPosition.x = pCLocationXml.GetPosition().x - 1280 / 2;
+					vecPosition.y = pCLocationXml.GetPosition().y - 720 / 2;
 					
                     pCLocation.Position = vecPosition;
                     pCLocation.Locked = pCLocationXml.m_iLocked;
@@ -188,7 +188,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Factory
                                     pCActor.Name = pCActorXml.m_sName;
                                     pCActor.Visible = pCActorXml.m_bVisible;
                                     pCActor.Enabled = pCActorXml.m_bEnabled;
-                                    pCActor.Position = pCActorXml.GetPositon();
+                                    pCActor.Position = pCActorXml.GetPosition();
                                     pCActor.DrawOrder = pCActorXml.m_iDrawOrder;
                                     pCActor.Angle = pCActorXml.m_fAngle;
 

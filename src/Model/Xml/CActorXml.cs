@@ -76,7 +76,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Xml
 		/// Expects "x y" separated by one space, e.g. "12.5 40" gives (12.5, 40). Tokens after the
 		/// second are ignored. A null string or a single token throws.
 		/// </summary>
-		public Vector2 GetPositon()
+		public Vector2 GetPosition()
 		{
 			String[] result = m_vecPosition.Split(' ');
 			return new Vector2(Single.Parse(result[0], CultureInfo.InvariantCulture), Single.Parse(result[1], CultureInfo.InvariantCulture));

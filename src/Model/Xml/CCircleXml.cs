@@ -15,7 +15,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Xml
 		/// <summary>
 		/// Same "x y" format as actor positions, e.g. "3 7" gives (3, 7).
 		/// </summary>
-		public Vector2 GetPositon()
+		public Vector2 GetPosition()
 		{
 			String[] result = m_vecPosition.Split(' ');
 			return new Vector2(Single.Parse(result[0], CultureInfo.InvariantCulture), Single.Parse(result[1], CultureInfo.InvariantCulture));

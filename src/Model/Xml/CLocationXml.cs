@@ -26,7 +26,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Xml
 		/// <summary>
 		/// Same "x y" format, e.g. "100 250" gives (100, 250). Throws on null or on a single token.
 		/// </summary>
-		public Vector2 GetPositon()
+		public Vector2 GetPosition()
 		{
 			String[] result = m_vecPosition.Split(' ');
 			return new Vector2( Single.Parse(result[0], CultureInfo.InvariantCulture), Single.Parse(result[1], CultureInfo.InvariantCulture));
