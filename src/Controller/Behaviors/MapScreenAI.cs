@@ -120,8 +120,8 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 			// mounted.
 			m_pUnmountedSheep.renderer.enabled = false;
 
-			TrucksHamsterBallAI pCTO1 = (TrucksHamsterBallAI) GameObject.Find("TrucksHamsterBall").GetComponent(typeof(TrucksHamsterBallAI));
-			pCTO1.SetHamsterBall(m_pCPlayer.HamsterBall);
+			TrucksHamsterBallAI pTrucksHamsterBallAI = (TrucksHamsterBallAI) GameObject.Find("TrucksHamsterBall").GetComponent(typeof(TrucksHamsterBallAI));
+			pTrucksHamsterBallAI.SetHamsterBall(m_pCPlayer.HamsterBall);
 			
 			m_pUserMessageText.renderer.enabled = false;
 			m_pUserMessageSubText.renderer.enabled = false;

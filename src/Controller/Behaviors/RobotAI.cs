@@ -65,19 +65,19 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 				// Check to see if the Beer is out of the drum
 				if (!m_pCRobot.GetBeer().Visible)
 				{
-					tk2dSprite pTShit;
+					tk2dSprite pSprite;
 
 					foreach (object pTObject in this.GetComponentsInChildren(typeof(tk2dSprite)))
 					{
-						pTShit = (tk2dSprite) pTObject;
+						pSprite = (tk2dSprite) pTObject;
 
-						if (pTShit.name == "BeerBottle")
+						if (pSprite.name == "BeerBottle")
 						{
 							// Checking the renderer first makes the particle burst happen once, on
 							// the frame the bottle is hidden.
-							if (pTShit.renderer.enabled)
+							if (pSprite.renderer.enabled)
 							{
-								pTShit.renderer.enabled = false;
+								pSprite.renderer.enabled = false;
 								((ParticleEmitter) m_pRobotView.GetComponentInChildren(typeof(ParticleEmitter))).Emit();
 							}
 						}

@@ -192,7 +192,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
         private void SpawnRobot()
         {
             GameObject pRobotObj = null;
-            float fVelocity, fEvent3, fDepth, fY;
+            float fVelocity, fLane, fDepth, fY;
             Vector3 vecPos = new Vector3();
 
             // At most 10 robots are listed at once. A spawn tick with a full list adds nothing.
@@ -212,16 +212,16 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
                     vecPos.x = -100;
                 }
 
-                fEvent3 = CRandonUtility.RandomBetween(1.0f, 15.0f);
-                // fEvent3 spans 1 to 15, so each lane gets about a third: above 10 is the y 300
+                fLane = CRandonUtility.RandomBetween(1.0f, 15.0f);
+                // fLane spans 1 to 15, so each lane gets about a third: above 10 is the y 300
                 // row, 5 to 10 the y 370 row, and otherwise the y 450 row. Lower rows get a more
                 // negative z.
-                if (fEvent3 > 10.0f)
+                if (fLane > 10.0f)
                 {
                     fDepth = -0.75f;
                     vecPos.y = 300;
                 }
-                else if (fEvent3 > 5.0f)
+                else if (fLane > 5.0f)
                 {
                     fDepth = -1.75f;
                     vecPos.y = 370;

@@ -591,9 +591,9 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain
 			int iTotalWordCount = 0;
 			int iTotalExcludedWordCount = 0;
 
-			for( int curject = 0; curject < sCharArr.Length; curject++)
+			for( int iSpeaker = 0; iSpeaker < sCharArr.Length; iSpeaker++)
 			{
-				iWordCountArr[curject] = 0;
+				iWordCountArr[iSpeaker] = 0;
 
 	            foreach (CConversation pCConv in m_pCConversationList)
 	            {
@@ -602,18 +602,18 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain
 		            	{
 							if(pCLine.Text != null)
 							{
-            					if(pCLine.Text.Length >= sCharArr[curject].Length)
+            					if(pCLine.Text.Length >= sCharArr[iSpeaker].Length)
 								{
-									if( CStringUtility.Left( pCLine.Text, sCharArr[curject].Length ) == sCharArr[curject] )
+									if( CStringUtility.Left( pCLine.Text, sCharArr[iSpeaker].Length ) == sCharArr[iSpeaker] )
 									{
-										string[] pCharArr2 = CStringUtility.Right( pCLine.Text, pCLine.Text.Length - sCharArr[curject].Length ).Split(' ');
+										string[] pCharArr2 = CStringUtility.Right( pCLine.Text, pCLine.Text.Length - sCharArr[iSpeaker].Length ).Split(' ');
 
 										if(pCConv.OID >= iAct*10000 && pCConv.OID < (iAct+1)*10000)
 										{
 
 											if(pCConv.ExcludeWordCount == false)
 											{
-												iWordCountArr[curject] += pCharArr2.Length;
+												iWordCountArr[iSpeaker] += pCharArr2.Length;
 												iTotalWordCount += pCharArr2.Length;
 											}
 											else
