@@ -28,7 +28,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 		private void Start ()
 		{
 			// Get the current sprite
-			m_pLockSprite = (tk2dSprite) this.GetComponent<tk2dSprite>();
+			m_pLockSprite = this.GetComponent<tk2dSprite>();
 		}
 
 		private void FixedUpdate ()

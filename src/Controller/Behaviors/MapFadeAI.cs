@@ -23,7 +23,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 		private void Start ()
 		{
 			// Get the current sprite
-			m_pMapFadeSprite = (tk2dSprite) this.GetComponent<tk2dSprite>();
+			m_pMapFadeSprite = this.GetComponent<tk2dSprite>();
 		}
 
 		private void Update ()

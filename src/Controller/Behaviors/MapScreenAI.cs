@@ -737,7 +737,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 
 				if (!pCPlayer.MountedSheep)
 				{
-					m_ptk2dSprite.spriteId	= GetPlayerSpriteId((int)(pCPlayer.GetAnimationFrame()));
+					m_ptk2dSprite.spriteId	= GetPlayerSpriteId(pCPlayer.GetAnimationFrame());
 				}
 				else
 				{
@@ -751,7 +751,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 
 				if (!pCPlayer.MountedSheep)
 				{
-					m_ptk2dSprite.spriteId	= GetPlayerSpriteId((int)(pCPlayer.GetAnimationFrame()));
+					m_ptk2dSprite.spriteId	= GetPlayerSpriteId(pCPlayer.GetAnimationFrame());
 				}
 				else
 				{
@@ -763,11 +763,11 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Behaviors
 			case DirectionType.Up:
 				// Up and down share the climb frames, which start at 5, so the animation frame is
 				// offset by 4.
-				m_ptk2dSprite.spriteId = GetPlayerSpriteId((int)(pCPlayer.GetAnimationFrame() + 4));
+				m_ptk2dSprite.spriteId = GetPlayerSpriteId(pCPlayer.GetAnimationFrame() + 4);
 				break;
 				
 			case DirectionType.Down:
-				m_ptk2dSprite.spriteId = GetPlayerSpriteId((int)(pCPlayer.GetAnimationFrame() + 4));
+				m_ptk2dSprite.spriteId = GetPlayerSpriteId(pCPlayer.GetAnimationFrame() + 4);
 				break;
 			}
 			

@@ -462,8 +462,8 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain {
           m_fMovementOffset += fOffset;
           // Sin for x and minus Cos for y treat angle 0 as pointing toward negative y, measured
           // clockwise.
-          m_vecPosition.x = m_pCSourceLocation.Position.x + (float)Math.Sin((double)fAngle) * m_fMovementOffset;
-          m_vecPosition.y = m_pCSourceLocation.Position.y - (float)Math.Cos((double)fAngle) * m_fMovementOffset;
+          m_vecPosition.x = m_pCSourceLocation.Position.x + (float)Math.Sin(fAngle) * m_fMovementOffset;
+          m_vecPosition.y = m_pCSourceLocation.Position.y - (float)Math.Cos(fAngle) * m_fMovementOffset;
           fOldDistance = (float)CVectorUtility.CalculateDistance(m_pCSourceLocation.Position, m_vecPosition);
           // Arrival is tested by distance travelled from the source, so overshooting the
           // destination still counts and the player snaps back onto it.
@@ -566,7 +566,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain {
     /// after this call and before the next one.
     /// </summary>
     public void Update() {
-      m_pElapsedTime += TimeSpan.FromSeconds((double)Time.deltaTime);
+      m_pElapsedTime += TimeSpan.FromSeconds(Time.deltaTime);
       m_bFootstepSound = false;
       m_bLadderSound = false;
       if (m_pCDestinationLocation != null) {

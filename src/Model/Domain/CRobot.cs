@@ -110,7 +110,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain {
       if (m_pCBeer != null) {
         m_pCBeer.Update();
       } 
-      m_pElapsedTime += TimeSpan.FromSeconds((double)Time.deltaTime);
+      m_pElapsedTime += TimeSpan.FromSeconds(Time.deltaTime);
       if (m_pElapsedTime > TimeSpan.FromMilliseconds(100)) {
         // Moving right counts frames up 1..5. Moving left or standing still counts them down,
         // 5..1.

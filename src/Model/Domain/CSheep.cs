@@ -61,7 +61,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Domain {
     }
     
     public void Update() {
-      m_pElapsedTime += TimeSpan.FromSeconds((double)Time.deltaTime);   
+      m_pElapsedTime += TimeSpan.FromSeconds(Time.deltaTime);   
       
       // Moves 3 units per call regardless of Velocity, which this update never reads.
       m_vecPosition.x += 3;    

@@ -14,8 +14,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Services
 		/// </summary>
 		public static string Left(string param, int length)
 		{
-			string left = param.Substring(0, length);
-			return left;
+			return param.Substring(0, length);
 		}
 	}
 }

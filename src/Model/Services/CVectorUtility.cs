@@ -11,8 +11,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Services
 		public static float CalculateAngleBetween (Vector2 vPointA, Vector2 vPointB)
 		{
 			//The angle of ObjectB's position relative to ObjectA's position 
-			float fResult = (float)Math.Atan2( vPointA.y - vPointB.y, vPointA.x - vPointB.x ) - (float)(Math.PI/2);
-			return fResult;     
+			return (float)Math.Atan2( vPointA.y - vPointB.y, vPointA.x - vPointB.x ) - (float)(Math.PI/2);
 		}
 		
 		
@@ -37,8 +36,7 @@ namespace VELRALIX.TrailerParkKingEp2.Model.Services
 
 		public static float CalculateDistanceSlow(Vector2 vecPointA, Vector2 vecPointB)
 		{
-			float result = (float)Math.Sqrt(Math.Pow(vecPointA.x - vecPointB.x, 2.0) + Math.Pow(vecPointA.y - vecPointB.y, 2.0));
-			return result;
+			return (float)Math.Sqrt(Math.Pow(vecPointA.x - vecPointB.x, 2.0) + Math.Pow(vecPointA.y - vecPointB.y, 2.0));
 		}   
 		
 		
