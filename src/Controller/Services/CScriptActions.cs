@@ -735,7 +735,7 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.Services
 						
 						// The extra argument 2 selects the credits screen inside the main menu
 						// state.
-						CGameManager.GetStateManager().SetState(typeof(CMainMenuState), 2); // Index of Credit State is 2
+						CGameManager.GetStateManager().SetState(typeof(CMainMenuState), (int) MainMenuEnum.Credits);
 						
 						pCCommand.SetComplete(true);
 						break;

@@ -29,11 +29,11 @@ namespace VELRALIX.TrailerParkKingEp2.Controller.States
         {
             // Only 1 (main menu) and 2 (credits) are accepted; any other value throws before the
             // scene is loaded.
-            if (iParam == 1)
+            if (iParam == (int) MainMenuEnum.MainMenu)
             {
                 m_pMainMenuEnum = MainMenuEnum.MainMenu;
             }
-            else if (iParam == 2)
+            else if (iParam == (int) MainMenuEnum.Credits)
             {
                 m_pMainMenuEnum = MainMenuEnum.Credits;
             }
